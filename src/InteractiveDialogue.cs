@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// This component has no behavior of its own.
+/// </summary>
+public class InteractiveDialogue : MonoBehaviour
+{
+}

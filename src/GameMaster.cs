@@ -25,10 +25,10 @@ public class GameMaster : MonoBehaviour
     public int reviveCount;
     private void Awake()
     {
-        // Screen.height and Screen.width are both ints, so this is integer division and the ratio
-        // truncates; a 2340x1080 screen gives 2, but 1920x1080 gives 1, which takes the else
+        // The height is cast to float so the ratio keeps its fraction; a 2340x1080 screen gives
+        // about 2.17, but 1920x1080 gives about 1.78, which takes the else
         // branch.
-        if (Screen.height / Screen.width > 1.8f)
+        if ((float)Screen.height / Screen.width > 1.8f)
         {
             cs.matchWidthOrHeight = 0.6f;
         }

@@ -31,14 +31,14 @@ public class OptionController : MonoBehaviour
         table.creditsPopup.GetComponent<CanvasGroup>().alpha = 0;
         language.Initialize();
 
-        // Both quality values set the button label to "high".
+        // Quality 1 sets the button label to "high" and 0.5 to "low".
         if (data.table.gameData.renderingQuality == 1f)
         {
             scene.option.SetButtonGraphic("high");
         }
         else if (data.table.gameData.renderingQuality == 0.5f)
         {
-            scene.option.SetButtonGraphic("high");
+            scene.option.SetButtonGraphic("low");
         }
         if(data.table.gameData.bgm)
         {
@@ -68,20 +68,20 @@ public class OptionController : MonoBehaviour
         {
             Application.targetFrameRate = 60;
             data.table.gameData.renderingQuality = 0.5f;
-            SetRenderScale(1);
+            SetRenderScale(0.5f);
             scene.option.SetButtonGraphic("low");
         }
         else if (data.table.gameData.renderingQuality == 0.5)
         {
             Application.targetFrameRate = 60;
             data.table.gameData.renderingQuality = 1f;
-            SetRenderScale(0.5f);
+            SetRenderScale(1);
             scene.option.SetButtonGraphic("high");
         }
         data.DataSaveStream();
     }
     /// <summary>
-    /// Both scales assign the same pipeline asset, and any other value changes nothing.
+    /// Scale 1 assigns the high quality asset and 0.5 the low one; any other value changes nothing.
     /// </summary>
     public void SetRenderScale(float scale)
     {
@@ -91,7 +91,7 @@ public class OptionController : MonoBehaviour
         }
         else if (scale == 0.5f)
         {
-            GraphicsSettings.renderPipelineAsset = table.highQuality;
+            GraphicsSettings.renderPipelineAsset = table.lowQuality;
         }
     }
     public void SetBgm()

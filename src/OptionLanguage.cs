@@ -41,7 +41,7 @@ public class OptionLanguage : MonoBehaviour
 
     public void Initialize()
     {
-        
+        ChangeCurrentLanguage(data.table.gameData.language);
     }
 
     /// <summary>

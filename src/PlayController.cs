@@ -636,11 +636,11 @@ public class PlayController : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds EarnCoin to coin a second time and saves. It always credits coin, whatever the mode.
+    /// Adds EarnCoin a second time and saves. Like DataCalculate, it credits gem in hard mode.
     /// </summary>
     public void SetDoubleCoin()
     {
-        data.table.gameData.coin += gui.EarnCoin; 
+        if(!(hardMode.isHardMode)) data.table.gameData.coin += gui.EarnCoin; else data.table.gameData.gem += gui.EarnCoin;
         StartCoroutine(gui.ReShowEarnCoin());
         data.DataSaveStream();
     }

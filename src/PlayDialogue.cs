@@ -219,7 +219,7 @@ public class PlayDialogue : MonoBehaviour
     {
         StartCoroutine(gui.Dialogue(false));
 
-        if (logic.State != PlayLogic.curState.ending)
+        if (logic.State != PlayLogic.GameState.End)
         {
             StartCoroutine(gm.PlayContinue());
         }

@@ -316,7 +316,7 @@ public class SceneCam : MonoBehaviour
     {
         cam = table.mainCamera.transform;
 
-        if (character.Mode == PlayCharacter.CharacterMode.Classic)
+        if (character.Mode == PlayCharacter.CharacterMode.NormalMode)
         {
             // Killing "setFOV" first lets a new hit cut off the previous punch, so the field of
             // view never has two tweens writing it.

@@ -1906,8 +1906,8 @@ public class SceneGui : MonoBehaviour
     }
 
     /// <summary>
-    /// The displayed cost uses 900 as the factor for scores over 700, so the first revive shows
-    /// 2700. The cost label must be child index 3 of the revive button.
+    /// The displayed cost uses 1000 as the factor for scores over 700, so the first revive shows
+    /// 3000. The cost label must be child index 3 of the revive button.
     /// </summary>
     public void ShowReviveCost()
     {
@@ -1918,7 +1918,7 @@ public class SceneGui : MonoBehaviour
         }
         else
         {
-            cost = 900 * ((gm.reviveCount + 1) * 3);
+            cost = 1000 * ((gm.reviveCount + 1) * 3);
         }
         table.reviveButton.transform.GetChild(3).gameObject.GetComponent<Text>().text = cost.ToString();
     }

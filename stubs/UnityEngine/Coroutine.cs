@@ -14,6 +14,9 @@ public sealed class Coroutine
     private double waitStart;
     private int lastFrame = -1;
     private Coroutine waiter;
+    private static long yields;
+    /// <summary>When the routine began its current wait: routines ready in the same frame resume in that order.</summary>
+    internal long waitOrder;
     /// <summary>Ended: ran out or was stopped.</summary>
     internal bool done;
 
@@ -73,6 +76,7 @@ public sealed class Coroutine
             }
             wait = yielded;
             waitStart = Time.now;
+            waitOrder = ++yields;
             if (yielded is Coroutine child && !child.done)
             {
                 child.waiter = this;

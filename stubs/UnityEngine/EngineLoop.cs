@@ -2,6 +2,7 @@
 // host for the next frame).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
@@ -41,7 +42,7 @@ public static class EngineLoop
                 behaviour.Call("Update", out _);
             }
         }
-        foreach (Coroutine routine in routines.ToArray())
+        foreach (Coroutine routine in routines.OrderBy(r => r.waitOrder).ToArray())
         {
             routine.Advance();
         }

@@ -234,6 +234,9 @@ public static class Scenes
         {
             Named[name].SetActive(false);
         }
+        // The platform object and the coupon button wait hidden for the scripts that switch them on.
+        ((PlatformBaseActivate)Scripts[typeof(PlatformBaseActivate)]).activeObject.SetActive(false);
+        ((CouponButtonActivate)Scripts[typeof(CouponButtonActivate)]).activeObject.SetActive(false);
 
         // The character prefabs that ResourceLoad loads by the current character's number.
         for (int i = 0; i < 10; i++)

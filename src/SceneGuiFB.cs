@@ -36,7 +36,7 @@ public class SceneGuiFB : MonoBehaviour
         sessionCG.alpha = 0f;
         frameRT.localPosition = new Vector3(0f, 120f, 0f);
         confirmRT.localPosition = new Vector3(0f, -180f, 0f);
-        SetButtonEnable(false);
+        confirmBT.enabled = false;
         table.beamCircle.SetActive(false);
         table.feedbackPopupSession.SetActive(false);
     }
@@ -90,7 +90,7 @@ public class SceneGuiFB : MonoBehaviour
         sequence.Insert(0f, frameRT.DOLocalMoveY(60f, 0.3f));
         sequence.Insert(0f, confirmRT.DOLocalMoveY(-120f, 0.3f));
         // The button is enabled only when the 0.3s slide-in completes.
-        sequence.InsertCallback(0.3f, () => { SetButtonEnable(true); });
+        sequence.InsertCallback(0.3f, () => { confirmBT.enabled = true; });
     }
 
     public void ClosePopup()
@@ -98,21 +98,9 @@ public class SceneGuiFB : MonoBehaviour
         DOTween.Kill("feedbackPopup", false);
         Sequence sequence = DOTween.Sequence().SetId("feedbackPopup");
         sequence.Append(sessionCG.DOFade(0f, 0.3f));
-        sequence.InsertCallback(0f, () => { SetButtonEnable(false); });
+        sequence.InsertCallback(0f, () => { confirmBT.enabled = false; });
         sequence.Insert(0f, frameRT.DOLocalMoveY(120f, 0.3f));
         sequence.Insert(0f, confirmRT.DOLocalMoveY(-180f, 0.3f));
         sequence.InsertCallback(0.5f, () => { table.feedbackPopupSession.SetActive(false); });
-    }
-
-    private void SetButtonEnable(bool enable)
-    {
-        if (enable)
-        {
-            confirmBT.enabled = true;
-        }
-        else
-        {
-            confirmBT.enabled = false;
-        }
     }
 }

@@ -70,7 +70,7 @@ public static class EngineLoop
         }
     }
 
-    /// <summary>Drops every object, coroutine, timer, key, registered prefab and scene, and sets Time back to 0.</summary>
+    /// <summary>Drops every object, coroutine, timer, key, registered prefab and scene and the PlayerPrefs in memory, and sets Time back to 0.</summary>
     public static void Reset()
     {
         foreach (GameObject go in objects)
@@ -93,6 +93,7 @@ public static class EngineLoop
         timers.Clear();
         Input.Clear();
         Resources.Clear();
+        PlayerPrefs.Forget();
         SceneManager.Clear();
         Time.Clear();
         Resetting?.Invoke();

@@ -77,10 +77,17 @@ public static class PlayerPrefs
         File.WriteAllText(Path, JsonSerializer.Serialize(Keys));
     }
 
-    /// <summary>Forgets every key in memory (the file changes at the next Save).</summary>
+    /// <summary>Forgets every key and empties the file.</summary>
     public static void DeleteAll()
     {
         Keys.Clear();
+        Save();
+    }
+
+    /// <summary>Forgets the keys in memory, so the next use reads the file again (a relaunch of the game).</summary>
+    internal static void Forget()
+    {
+        loadedPath = null;
     }
 
     private static string Path => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") is { Length: > 0 } path ? path : "playerprefs.json";

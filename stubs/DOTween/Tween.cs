@@ -166,7 +166,7 @@ internal static class TweenDriver
 
     /// <summary>Advances every playing tween by the scaled delta; with timeScale 0 nothing moves.
     /// Tweens made during this update get their first update at the next one.</summary>
-    static void Update(float deltaTime, float unscaledDeltaTime)
+    static void Update(float deltaTime)
     {
         if (deltaTime <= 0f) return;
         foreach (Tween t in active.ToArray())

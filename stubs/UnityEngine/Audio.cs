@@ -10,7 +10,6 @@ public class AudioSource : Behaviour
 {
     public AudioClip clip;
     public bool loop;
-    public float volume = 1f;
 
     public bool isPlaying { get; private set; }
 

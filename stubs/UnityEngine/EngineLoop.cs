@@ -15,8 +15,8 @@ public static class EngineLoop
     internal static readonly List<Coroutine> routines = new List<Coroutine>();
     private static readonly List<Timer> timers = new List<Timer>();
 
-    /// <summary>Raised at the end of each frame's work with the scaled and the unscaled delta time.</summary>
-    public static event Action<float, float> TweenUpdate;
+    /// <summary>Raised at the end of each frame's work with the scaled delta time.</summary>
+    public static event Action<float> TweenUpdate;
 
     /// <summary>Raised by Reset once everything is dropped.</summary>
     public static event Action Resetting;
@@ -54,7 +54,7 @@ public static class EngineLoop
                 timer.action();
             }
         }
-        TweenUpdate?.Invoke(Time.deltaTime, Time.unscaledDeltaTime);
+        TweenUpdate?.Invoke(Time.deltaTime);
         Input.Clear();
     }
 
@@ -116,7 +116,6 @@ public static class EngineLoop
 public static class Time
 {
     internal static double now;
-    private static double unscaledNow;
 
     public static float time => (float)now;
 
@@ -124,25 +123,19 @@ public static class Time
 
     public static float deltaTime { get; private set; }
 
-    public static float unscaledDeltaTime { get; private set; }
-
-    public static float unscaledTime => (float)unscaledNow;
-
     public static int frameCount { get; private set; }
 
     internal static void Advance(float delta)
     {
-        unscaledDeltaTime = delta;
         deltaTime = delta * timeScale;
         now += deltaTime;
-        unscaledNow += delta;
         frameCount++;
     }
 
     internal static void Clear()
     {
-        now = unscaledNow = 0;
-        deltaTime = unscaledDeltaTime = 0f;
+        now = 0;
+        deltaTime = 0f;
         timeScale = 1f;
         frameCount = 0;
     }

@@ -158,8 +158,6 @@ public struct Color
 
     public static Color white => new Color(1f, 1f, 1f, 1f);
 
-    public static Color black => new Color(0f, 0f, 0f, 1f);
-
     /// <summary>Unclamped linear interpolation.</summary>
     public static Color Lerp(Color a, Color b, float t) =>
         new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);

@@ -77,12 +77,6 @@ public class Transform : Component
         siblings.Insert(Math.Clamp(index, 0, siblings.Count), this);
     }
 
-    /// <summary>The direct child with that name, or null.</summary>
-    public Transform Find(string name)
-    {
-        return children.Find(c => c.name == name);
-    }
-
     internal void AttachTo(Transform p)
     {
         parentTransform = p;

@@ -6,8 +6,6 @@ using Xunit;
 
 public class CostRulesTests : RulesTest
 {
-    static string Text(string name) => Scenes.Named[name].GetComponent<Text>().text;
-
     /// <summary>SceneGui.ShowReviveCost writes the cost on the revive button's child 3.</summary>
     string ReviveLabel => host.Get<ResourceTable>().reviveButton.transform.GetChild(3).GetComponent<Text>().text;
 

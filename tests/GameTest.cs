@@ -2,7 +2,9 @@
 // temporary PlayerPrefs file. The engine is one player for the whole process, so tests run one at a time.
 using System;
 using System.IO;
+using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +22,19 @@ public abstract class GameTest : IDisposable
     }
 
     protected GameData Data => host.Get<DataTable>().gameData;
+
+    protected SceneGui Gui => host.Get<SceneGui>();
+
+    protected ResourceTable Table => host.Get<ResourceTable>();
+
+    protected static string TextOf(GameObject obj) => obj.GetComponent<Text>().text;
+
+    /// <summary>The music playing, or "none".</summary>
+    protected string Music()
+    {
+        AudioSource music = host.Get<SoundController>().bgmSource;
+        return music.isPlaying ? music.clip.name : "none";
+    }
 
     /// <summary>Starts the game (again, for a restart) and lets the splash and the caution pass.</summary>
     protected void StartToLobby()

@@ -6,7 +6,6 @@ using Xunit;
 
 public class HardModeRulesTests : RulesTest
 {
-    static string Text(string name) => Scenes.Named[name].GetComponent<Text>().text;
     static bool Shown(string name) => Scenes.Named[name].activeInHierarchy;
     bool HardMode => host.Get<PlayHardMode>().isHardMode;
 

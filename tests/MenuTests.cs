@@ -8,11 +8,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    SceneGui Gui => host.Get<SceneGui>();
-    ResourceTable Table => host.Get<ResourceTable>();
-
-    string TextOf(GameObject obj) => obj.GetComponent<Text>().text;
-
     [Fact]
     public void Job8_Options_SwitchesMusicEffectsLanguageGraphicsReviewDialogueAndCredits()
     {

@@ -8,7 +8,6 @@ using Xunit;
 
 public class PopupAndCouponRulesTests : RulesTest
 {
-    static string Text(string name) => Scenes.Named[name].GetComponent<Text>().text;
     static bool Shown(string name) => Scenes.Named[name].activeInHierarchy;
     static string CouponField => Scenes.Named["couponInputField"].GetComponent<InputField>().text;
 

@@ -6,6 +6,9 @@ using Xunit;
 
 public abstract class RulesTest : GameTest
 {
+    /// <summary>The text of the scene object with that name.</summary>
+    protected static string Text(string name) => TextOf(Scenes.Named[name]);
+
     /// <summary>Marks every dialogue as seen, so a run starts without one.</summary>
     protected void SkipDialogues()
     {

@@ -12,8 +12,6 @@ using Xunit;
 
 public class SaveAndStoreRulesTests : RulesTest
 {
-    static string Text(string name) => Scenes.Named[name].GetComponent<Text>().text;
-
     /// <summary>gameData, the ten character records and the eleven hard-mode records: each has a highScore.</summary>
     static readonly FieldInfo[] ScoreRecords = typeof(DataTable).GetFields()
         .Where(field => field.FieldType.GetField("highScore") != null).ToArray();

@@ -9,15 +9,6 @@ using Xunit;
 
 public class SoundSaveAndLooksTests : GameTest
 {
-    SceneGui Gui => host.Get<SceneGui>();
-    ResourceTable Table => host.Get<ResourceTable>();
-
-    string Music()
-    {
-        AudioSource music = host.Get<SoundController>().bgmSource;
-        return music.isPlaying ? music.clip.name : "none";
-    }
-
     [Fact]
     public void Job15_Sound_MusicFollowsEachScreenEffectsPlayAndBothFollowTheOptionSwitches()
     {

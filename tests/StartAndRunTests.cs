@@ -7,17 +7,7 @@ using Xunit;
 
 public class StartAndRunTests : GameTest
 {
-    SceneGui Gui => host.Get<SceneGui>();
     PlayLogic Logic => host.Get<PlayLogic>();
-    ResourceTable Table => host.Get<ResourceTable>();
-
-    string Music()
-    {
-        AudioSource music = host.Get<SoundController>().bgmSource;
-        return music.isPlaying ? music.clip.name : "none";
-    }
-
-    string TextOf(GameObject obj) => obj.GetComponent<Text>().text;
 
     [Fact]
     public void Job1_Start_FirstRunShowsLobbyWith1000Coins10GemsAndSystemLanguage()

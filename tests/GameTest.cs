@@ -1,5 +1,6 @@
 // Shared start of the tests: each test plays a fresh game built by the host's own scenes, with its own
-// temporary PlayerPrefs file. The engine is one player for the whole process, so tests run one at a time.
+// temporary PlayerPrefs file, on a phone set to English. The engine is one player for the whole process,
+// so tests run one at a time.
 using System;
 using System.IO;
 using UnityEngine;
@@ -17,6 +18,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+        Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
         Store.SetPaidForTest(false);
         UnityEngine.Random.InitState(1);
     }

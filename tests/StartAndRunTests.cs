@@ -12,6 +12,7 @@ public class StartAndRunTests : GameTest
     [Fact]
     public void Job1_Start_FirstRunShowsLobbyWith1000Coins10GemsAndSystemLanguage()
     {
+        System.Environment.SetEnvironmentVariable("LANG", "ko_KR.UTF-8");
         host.Start();
         host.Wait(1.5f);
         Assert.Equal(1f, Scenes.Named["signature"].GetComponent<CanvasGroup>().alpha);
@@ -21,7 +22,7 @@ public class StartAndRunTests : GameTest
         Assert.False(Table.caution.activeSelf);
         Assert.Equal((1000, 10), (Data.coin, Data.gem));
         Assert.Equal((TextOf(Table.coinText), TextOf(Table.gemText)), ("1000", "10"));
-        Assert.Equal(Application.systemLanguage == SystemLanguage.Korean ? "kr" : "en", Data.language);
+        Assert.Equal("kr", Data.language);
         Assert.Equal("lobbyBGM", Music());
         float biggest = 0;
         for (int frame = 0; frame < 120; frame++)

@@ -69,16 +69,7 @@ public class SoundController : MonoBehaviour
     /// </summary>
     public IEnumerator SetFeverBGM(bool on)
     {
-        if (on)
-        {
-            interruptBGM = "Fever";
-            PlayBGM(audioTable.feverBGM);
-        }
-        else if (interruptBGM == "Fever")
-        {
-            interruptBGM = string.Empty;
-            PlayBGM(sceneBGM);
-        }
+        InterruptBGM("Fever", audioTable.feverBGM, on);
         yield break;
     }
 
@@ -89,16 +80,7 @@ public class SoundController : MonoBehaviour
     /// </summary>
     public IEnumerator SetDialogueBGM(bool on)
     {
-        if (on)
-        {
-            interruptBGM = "Dialogue";
-            PlayBGM(audioTable.dialogueBGM);
-        }
-        else if (interruptBGM == "Dialogue")
-        {
-            interruptBGM = string.Empty;
-            PlayBGM(sceneBGM);
-        }
+        InterruptBGM("Dialogue", audioTable.dialogueBGM, on);
         yield break;
     }
 
@@ -117,6 +99,21 @@ public class SoundController : MonoBehaviour
         if (data.table.gameData.fxSound)
         {
             fxSource.PlayOneShot(clip);
+        }
+    }
+
+    // 화면 배경음 끊기 : on이면 clip으로 바꾸고, off면 끊은 곡이 아직 interrupt일 때만 화면 배경음으로 돌아감
+    private void InterruptBGM(string interrupt, AudioClip clip, bool on)
+    {
+        if (on)
+        {
+            interruptBGM = interrupt;
+            PlayBGM(clip);
+        }
+        else if (interruptBGM == interrupt)
+        {
+            interruptBGM = string.Empty;
+            PlayBGM(sceneBGM);
         }
     }
 

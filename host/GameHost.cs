@@ -175,13 +175,18 @@ public class GameHost
         if (gui.State == SceneGui.GuiState.play && logic.State != PlayLogic.GameState.End)
         {
             // The screen shows the path; this names the tap that reaches the next block.
-            bool right = logic.DiscernCorrection(logic.DiscernInput(0, false));
-            bool left = logic.DiscernCorrection(logic.DiscernInput(1, false));
-            lines.Add("next block: " + (right ? "right" : left ? "left" : "none"));
+            lines.Add("next block: " + (Reaches("right") ? "right" : Reaches("left") ? "left" : "none"));
         }
         AudioSource music = Get<SoundController>().bgmSource;
         lines.Add("music: " + (music.isPlaying && music.clip != null ? music.clip.name : "none"));
         return string.Join(Environment.NewLine, lines);
+    }
+
+    /// <summary>True when the tap ("left" or "right") would reach a block; no input is recorded.</summary>
+    public bool Reaches(string tap)
+    {
+        PlayLogic logic = Get<PlayLogic>();
+        return logic.DiscernCorrection(logic.DiscernInput(tap == "right" ? 0 : 1, false));
     }
 
     static string Icon(string side)

@@ -55,11 +55,7 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>True when the right button is the tap that reaches the next block.</summary>
-    protected bool RightIsCorrect()
-    {
-        PlayLogic logic = host.Get<PlayLogic>();
-        return logic.DiscernCorrection(logic.DiscernInput(0, false));
-    }
+    protected bool RightIsCorrect() => host.Reaches("right");
 
     /// <summary>One tap, correct or wrong, then a short wait for the step to play.</summary>
     protected void Tap(bool correct)
@@ -91,8 +87,7 @@ public abstract class GameTest : IDisposable
     /// <summary>A tap that surely misses: while both sides reach a block, correct taps come first.</summary>
     protected void TapWrong()
     {
-        PlayLogic logic = host.Get<PlayLogic>();
-        while (RightIsCorrect() && logic.DiscernCorrection(logic.DiscernInput(1, false)))
+        while (host.Reaches("right") && host.Reaches("left"))
         {
             Tap(true);
         }

@@ -21,9 +21,13 @@ public class GameHost
         [30] = "enhanceButton", [40] = "socialMotionButton", [41] = "feedbackConfirmButton", [42] = "reviveButton",
     };
 
+    /// <summary>How many of the effect sounds played in this start the previous show has named.</summary>
+    int effectsShown;
+
     /// <summary>Resets the engine, registers the scenes and runs the first frame of the splash.</summary>
     public void Start()
     {
+        effectsShown = 0;
         EngineLoop.Reset();
         Scenes.Register();
         SceneManager.LoadScene("00_SPLASH");
@@ -84,6 +88,8 @@ public class GameHost
                 return Click("creditsCloseButton", Get<OptionController>().CloseCredits);
             case "graphics":
                 return Apply(Get<OptionController>().SetGraphicQuality);
+            case "delete-data":
+                return Apply(Get<DataController>().DeleteData);
             case "achievements":
                 return Apply(Get<GpgsController>().ShowAchievementUI);
             case "leaderboard":
@@ -151,7 +157,10 @@ public class GameHost
         return "";
     }
 
-    /// <summary>The screen state, the visible texts, the guide icons, the next block and the music.</summary>
+    /// <summary>
+    /// The screen state, the visible texts, the guide icons, the next block, the music and the effect
+    /// sounds played since the previous show.
+    /// </summary>
     public string Show()
     {
         if (SceneManager.activeSceneName != "01_CONTENT")
@@ -179,6 +188,10 @@ public class GameHost
         }
         AudioSource music = Get<SoundController>().bgmSource;
         lines.Add("music: " + (music.isPlaying && music.clip != null ? music.clip.name : "none"));
+        List<AudioClip> effects = Get<SoundController>().fxSource.oneShots;
+        lines.Add("effects: " + (effects.Count > effectsShown
+            ? string.Join(", ", effects.Skip(effectsShown).Select(clip => clip.name)) : "none"));
+        effectsShown = effects.Count;
         return string.Join(Environment.NewLine, lines);
     }
 

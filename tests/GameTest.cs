@@ -3,6 +3,7 @@
 // so tests run one at a time.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -37,6 +38,9 @@ public abstract class GameTest : IDisposable
         AudioSource music = host.Get<SoundController>().bgmSource;
         return music.isPlaying ? music.clip.name : "none";
     }
+
+    /// <summary>The effect sounds that show names as played since the previous show, or "none".</summary>
+    protected string Effects() => host.Show().Split(Environment.NewLine).Last().Substring("effects: ".Length);
 
     /// <summary>Starts the game (again, for a restart) and lets the splash and the caution pass.</summary>
     protected void StartToLobby()

@@ -13,7 +13,6 @@ public class SoundSaveAndLooksTests : GameTest
     public void Job15_Sound_MusicFollowsEachScreenEffectsPlayAndBothFollowTheOptionSwitches()
     {
         StartToLobby();
-        SoundController sound = host.Get<SoundController>();
         Assert.Equal("lobbyBGM", Music());
         Run("press 6");
         host.Wait(1);
@@ -24,14 +23,14 @@ public class SoundSaveAndLooksTests : GameTest
         host.Wait(1.2f);
         Assert.Equal("playBGM", Music());
 
-        int sounds = sound.fxSource.oneShotCount;
+        Effects();
         Tap(true);
-        Assert.True(sound.fxSource.oneShotCount > sounds, "a step sounds");
+        Assert.Contains("stepSound", Effects());
         host.Wait(1.5f);
         Run("press 12"); // past the step-1 dialogue
         host.Wait(1.2f);
         TapWrong();
-        Assert.Same(sound.audioTable.failSound, sound.fxSource.lastOneShot);
+        Assert.EndsWith("failSound", Effects());
         host.Wait(4);
         Assert.Equal("gameoverBGM", Music());
         Run("press 7");
@@ -39,12 +38,10 @@ public class SoundSaveAndLooksTests : GameTest
         Assert.Equal("lobbyBGM", Music());
 
         Run("press 3");
-        Assert.Same(sound.audioTable.menuSound, sound.fxSource.lastOneShot);
-        Run("press 18", "press 17");
-        sounds = sound.fxSource.oneShotCount;
-        Run("press 13");
+        Assert.EndsWith("menuSound", Effects());
+        Run("press 18", "press 17", "press 13");
         host.Wait(1);
-        Assert.Equal(sounds, sound.fxSource.oneShotCount);
+        Assert.Equal("none", Effects());
         Assert.Equal("none", Music());
     }
 
@@ -67,7 +64,7 @@ public class SoundSaveAndLooksTests : GameTest
         Assert.Equal(coin.ToString(), Table.coinText.GetComponent<Text>().text);
         Assert.Equal("none", Music());
 
-        host.Get<DataController>().DeleteData();
+        Run("delete-data");
         StartToLobby();
         Assert.Equal((1000, 0, true), (Data.coin, Data.highScore, Data.bgm));
         Assert.Equal("lobbyBGM", Music());

@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine's AudioClip (a named blank clip) and AudioSource, which tells what it plays
-// (nothing is heard; a clip plays until Stop or the next Play).
+// (nothing is heard; a clip plays until Stop or the next Play, and each one-shot clip is kept in order).
+using System.Collections.Generic;
+
 namespace UnityEngine;
 
 public class AudioClip : Object
@@ -13,9 +15,7 @@ public class AudioSource : Behaviour
 
     public bool isPlaying { get; private set; }
 
-    public AudioClip lastOneShot { get; private set; }
-
-    public int oneShotCount { get; private set; }
+    public List<AudioClip> oneShots { get; } = new List<AudioClip>();
 
     public void Play() => isPlaying = clip != null;
 
@@ -23,7 +23,6 @@ public class AudioSource : Behaviour
 
     public void PlayOneShot(AudioClip clip)
     {
-        lastOneShot = clip;
-        oneShotCount++;
+        oneShots.Add(clip);
     }
 }

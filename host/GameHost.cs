@@ -186,13 +186,19 @@ public class GameHost
             // The screen shows the path; this names the tap that reaches the next block.
             lines.Add("next block: " + (Reaches("right") ? "right" : Reaches("left") ? "left" : "none"));
         }
-        AudioSource music = Get<SoundController>().bgmSource;
-        lines.Add("music: " + (music.isPlaying && music.clip != null ? music.clip.name : "none"));
+        lines.Add("music: " + Music());
         List<AudioClip> effects = Get<SoundController>().fxSource.oneShots;
         lines.Add("effects: " + (effects.Count > effectsShown
             ? string.Join(", ", effects.Skip(effectsShown).Select(clip => clip.name)) : "none"));
         effectsShown = effects.Count;
         return string.Join(Environment.NewLine, lines);
+    }
+
+    /// <summary>The music playing, or "none".</summary>
+    public string Music()
+    {
+        AudioSource music = Get<SoundController>().bgmSource;
+        return music.isPlaying && music.clip != null ? music.clip.name : "none";
     }
 
     /// <summary>True when the tap ("left" or "right") would reach a block; no input is recorded.</summary>

@@ -32,12 +32,7 @@ public abstract class GameTest : IDisposable
 
     protected static string TextOf(GameObject obj) => obj.GetComponent<Text>().text;
 
-    /// <summary>The music playing, or "none".</summary>
-    protected string Music()
-    {
-        AudioSource music = host.Get<SoundController>().bgmSource;
-        return music.isPlaying ? music.clip.name : "none";
-    }
+    protected string Music() => host.Music();
 
     /// <summary>The effect sounds that show names as played since the previous show, or "none".</summary>
     protected string Effects() => host.Show().Split(Environment.NewLine).Last().Substring("effects: ".Length);

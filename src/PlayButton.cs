@@ -350,7 +350,7 @@ public class PlayButton : MonoBehaviour
                 {
                     if (enemy.EnemyExist[1, 9])
                     {
-                        UpdateGuide(2, 1);
+                        UpdateGuide(2, 0);
                     }
                     else
                     {

@@ -796,6 +796,17 @@ public class PlayEffect : MonoBehaviour
         }
         table.shownEarnGemFx.Clear();
 
+        for (int i = 0; i < table.shownEarnTimeFx.Count; i++)
+        {
+            earnTimeFx = table.shownEarnTimeFx[i];
+            earnTimeFx.SetActive(false);
+            earnTimeFx.transform.SetParent(table.earnTimeFxPoolPrt.transform);
+            earnTimeFx.transform.localPosition = outPos;
+            earnTimeFx.transform.localRotation = Quaternion.identity;
+            table.hidedEarnTimeFx.Add(earnTimeFx);
+        }
+        table.shownEarnTimeFx.Clear();
+
         for (int i = 0; i < table.shownEnemyDieFx.Count; i++)
         {
             // Index i of dieFxTypeBuffer matches index i of shownEnemyDieFx because both lists are

@@ -379,10 +379,11 @@ public class PlayEnemy : MonoBehaviour
     private void FacialAnim()
     {
         // A new hit restarts the timer so an earlier coroutine cannot put back the normal face
-        // part way through.
+        // part way through; the face that coroutine held gets its normal texture back at once.
         if (co_facialAnim != null)
         {
             StopCoroutine(co_facialAnim);
+            mat.SetTexture("Texture2D_2D5286EC", normalTex);
         }
         co_facialAnim = StartCoroutine(SetDamageFace());
     }

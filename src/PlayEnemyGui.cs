@@ -65,6 +65,13 @@ public class PlayEnemyGui : MonoBehaviour
     {
         if (!attack || kill)
         {
+            // The reserved positions follow the gauge list as it was before this step's removals
+            // and spawn, so an unfinished move is settled first.
+            if (move != null)
+            {
+                PosRefresh();
+            }
+
             if (kill)
             {
                 // Mirrors PlayEnemy.Remove: the kill removal runs first, then the oldest step

@@ -185,8 +185,10 @@ public class PlayFever : MonoBehaviour
 		yield return new WaitUntil(() => waitForOut == false);
 
 		DOTween.Kill("pingpong");
-		// The exit steps are added to the same sequence at times counted from its start, which has
-		// usually already played past them.
+		// The entry sequence has usually finished and been killed by now, so the exit steps get a
+		// sequence of their own, with times counted from the exit.
+		DOTween.Kill("feverDisplay");
+		sq = DOTween.Sequence().SetId("feverDisplay");
 		sq.Insert(0, textRT.DOScale(Vector3.one, 0.2f));
 		sq.Insert(0.2f, textRT.DOLocalMoveX(250, 0.2f).SetEase(Ease.InSine));
 		sq.Insert(0.2f, text.DOFade(0, 0.2f));

@@ -609,10 +609,11 @@ public class SceneGui : MonoBehaviour
 
         if (coTitleAnim != null)
         {
+            StopCoroutine(coTitleAnim);
             coTitleAnim = null;
         }
-        // The previous reference is only cleared, not stopped. The loop it held is held together
-        // by the "titleAnim" tweens killed above.
+        // The previous loop is stopped too: a lobby left and shown again within its first 1.9 s
+        // would otherwise still start its own pulse loop beside the new one.
         coTitleAnim = StartCoroutine(TitleLogoAnim(false));
     }
 

@@ -32,14 +32,12 @@ public class SceneGuiCoupon : MonoBehaviour
 
             // The first three codes close the popup at once and apply the reward at 0.6s, after
             // the 0.3s slide-out has finished, so the feedback popup does not overlap the closing
-            // one.
+            // one. The usage flag is set at once, so a second confirm before then fails the
+            // couponUsage check.
+            gm.data.table.couponData.couponUsage[0] = true;
             sequence.InsertCallback(0f, () => { ClosePopup(); });
             sequence.InsertCallback(0.6f, () =>
             {
-                // The usage flag is set inside the delayed callback, so a second confirm within
-                // 0.6s can still pass the couponUsage check. Buttons are disabled at the start of
-                // ClosePopup, which narrows that window.
-                gm.data.table.couponData.couponUsage[0] = true;
                 gm.purchase.gem.BuyGem(200);
                 gm.scene.gui.ResetPossess();
                 gm.scene.fb.SetPopup(SceneGuiFB.FeedbackType.Gem, 200);
@@ -48,10 +46,10 @@ public class SceneGuiCoupon : MonoBehaviour
         else if (inputCode == "ASBS01JUPW19" && gm.data.table.couponData.couponUsage[1] == false)
         {
 
+            gm.data.table.couponData.couponUsage[1] = true;
             sequence.InsertCallback(0f, () => { ClosePopup(); });
             sequence.InsertCallback(0.6f, () =>
             {
-                gm.data.table.couponData.couponUsage[1] = true;
                 gm.purchase.gem.BuyGem(50);
                 gm.scene.gui.ResetPossess();
                 gm.scene.fb.SetPopup(SceneGuiFB.FeedbackType.Gem, 50);
@@ -60,10 +58,10 @@ public class SceneGuiCoupon : MonoBehaviour
         else if (inputCode == "ASBS98XTKP83" && gm.data.table.couponData.couponUsage[2] == false)
         {
 
+            gm.data.table.couponData.couponUsage[2] = true;
             sequence.InsertCallback(0f, () => { ClosePopup(); });
             sequence.InsertCallback(0.6f, () =>
             {
-                gm.data.table.couponData.couponUsage[2] = true;
                 // This code grants the character at index 4 and saves explicitly, because it does
                 // not go through BuyGem.
                 gm.data.table.gameData.possessCharacter[4] = true;

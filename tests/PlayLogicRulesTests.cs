@@ -1,5 +1,7 @@
 // Rules of PlayLogic that every step rests on: which move a tap means (facing and the last button
-// pressed by hand), which grid cell decides whether the move is correct, and when a move is a turn.
+// pressed by hand), which grid cell decides whether the move is correct, and when a move is a turn;
+// then what a step shows from them: the guide icons on the buttons and the enemy gauges.
+using UnityEngine;
 using Xunit;
 
 public class PlayLogicRulesTests : RulesTest
@@ -93,6 +95,47 @@ public class PlayLogicRulesTests : RulesTest
             Tap(true);
             Assert.Equal(before != Character.State, play.turn);
             Assert.Equal(play.direction == 1, Character.State == PlayCharacter.CharacterState.LookingLeft);
+        }
+    }
+
+    [Fact]
+    public void Guide_RightPressFacingLeft_EnemyOnTheSubBlockInColumn9_SwordLeftAndMoveLeftRight()
+    {
+        StartToLobby();
+        StartRun();
+        Assert.Equal(PlayCharacter.CharacterState.LookingLeft, Character.State);
+        bool[,] blocks = host.Get<PlayBlock>().BlockExist;
+        bool[,] subBlocks = host.Get<PlaySubBlock>().SubBlockExist;
+        blocks[1, 7] = blocks[1, 9] = subBlocks[1, 7] = false;
+        subBlocks[1, 9] = host.Get<PlayEnemy>().EnemyExist[1, 9] = true;
+
+        // The same pair as for a block in column 9 with its enemy, and as for this board when the
+        // left button is pressed facing right.
+        host.Get<PlayButton>().PlaySequence(1);
+        Assert.Contains("guide: left button sword, right button left", host.Show());
+    }
+
+    [Fact]
+    public void EnemyGauges_StayOverTheirEnemies_WhenATapComesBeforeThePreviousMoveEnds()
+    {
+        StartToLobby();
+        StartRun();
+        RectTransform canvas = Table.trackingCanvas;
+        for (int i = 0; i < 150 && Logic.State != PlayLogic.GameState.End; i++)
+        {
+            // Two taps one frame apart: the second comes while the gauges' 0.08 s move still runs.
+            if (host.Execute(RightIsCorrect() ? "right" : "left").Length == 0)
+            {
+                host.Execute(RightIsCorrect() ? "right" : "left");
+            }
+            for (int g = 0; g < Table.shownEnemyGui.Count; g++)
+            {
+                Vector3 enemy = Table.shownEnemy[g].transform.position - canvas.position;
+                Vector3 gauge = Table.shownEnemyGui[g].GetComponent<RectTransform>().localPosition;
+                Assert.InRange(gauge.x - enemy.x, -1.5f, 1.5f);
+                Assert.InRange(gauge.y - enemy.y, -0.3f, 2.7f);
+            }
+            host.Wait(0.3f);
         }
     }
 }

@@ -99,6 +99,8 @@ public class StartAndRunTests : GameTest
         Assert.Equal(PlayCharacter.CharacterMode.NormalMode, character.Mode);
         Assert.Equal(PlayLogic.GameState.Pause, Logic.State);
         Assert.Equal("playBGM", Music());
+        host.Wait(2);
+        Assert.False(Table.feverText.activeSelf, "the fever banner leaves");
         Tap(true);
         Assert.Equal(PlayLogic.GameState.Start, Logic.State);
 

@@ -367,7 +367,7 @@ public class PlayButton : MonoBehaviour
                     }
                     else if (enemy.EnemyExist[1, 7] && !enemy.EnemyExist[1, 9])
                     {
-                        UpdateGuide(0, 2);
+                        UpdateGuide(1, 2);
                     }
                     else if (!enemy.EnemyExist[1, 7]  && enemy.EnemyExist[1, 9])
                     {

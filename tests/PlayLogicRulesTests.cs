@@ -99,7 +99,7 @@ public class PlayLogicRulesTests : RulesTest
     }
 
     [Fact]
-    public void Guide_RightPressFacingLeft_EnemyOnTheSubBlockInColumn9_SwordLeftAndMoveLeftRight()
+    public void Guide_RightPressFacingLeft_TheEnemysSideShowsTheSword_TheOtherKeepsItsMove()
     {
         StartToLobby();
         StartRun();
@@ -113,6 +113,13 @@ public class PlayLogicRulesTests : RulesTest
         // left button is pressed facing right.
         host.Get<PlayButton>().PlaySequence(1);
         Assert.Contains("guide: left button sword, right button left", host.Show());
+
+        // A block in column 7 with its enemy beside a sub block in column 9: as for a block in
+        // column 7 alone, the left button keeps its move.
+        blocks[1, 7] = host.Get<PlayEnemy>().EnemyExist[1, 7] = true;
+        host.Get<PlayEnemy>().EnemyExist[1, 9] = false;
+        host.Get<PlayButton>().PlaySequence(1);
+        Assert.Contains("guide: left button right, right button sword", host.Show());
     }
 
     [Fact]

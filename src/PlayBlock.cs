@@ -21,7 +21,7 @@ public class PlayBlock : MonoBehaviour
 
     int successionCount  = 0;
     int directionBuffer  = 0;
-    int workingCoulmn    = 8;
+    int workingColumn    = 8;
 
     int workingRow       = 0;
     int moveBuffer       = 0;
@@ -51,7 +51,7 @@ public class PlayBlock : MonoBehaviour
         successionCount  = 0;
         directionBuffer  = 0;
         workingRow       = 0;
-        workingCoulmn    = 8;
+        workingColumn    = 8;
 
         moveBuffer       = 0;
         moveCount        = 0;
@@ -95,7 +95,7 @@ public class PlayBlock : MonoBehaviour
     public bool[,] BlockExist{get{return blockExist;}}
     public int GenCount{get{return genCount;}}
     public int DirectionBuffer{get{return directionBuffer;}}
-    public int WorkingCoulmn{get{return workingCoulmn;}}
+    public int WorkingColumn{get{return workingColumn;}}
     public int MoveCount{get{return moveCount;}}
    
     void Generate()
@@ -110,7 +110,7 @@ public class PlayBlock : MonoBehaviour
         else
         {
             blockDirection = BlockDirection();
-            blockExist[workingRow, workingCoulmn] = true;
+            blockExist[workingRow, workingColumn] = true;
             blockPosition = BlockPosition(blockDirection);
         }
 
@@ -163,26 +163,26 @@ public class PlayBlock : MonoBehaviour
         if (workingRow == 1)
         {
             blockDirection = 0;
-            workingCoulmn--;
+            workingColumn--;
             
         }
-        else if (workingCoulmn <= 4)
+        else if (workingColumn <= 4)
         {
             blockDirection = 1;
             if(directionBuffer == 0)
             {
                 successionCount = 0;
             }
-            workingCoulmn++;
+            workingColumn++;
         }
-        else if (workingCoulmn >= 12)
+        else if (workingColumn >= 12)
         {
             blockDirection = 0;
             if(directionBuffer == 1)
             {
                 successionCount = 0;
             }
-            workingCoulmn--;
+            workingColumn--;
            
         }
         else
@@ -194,12 +194,12 @@ public class PlayBlock : MonoBehaviour
                 if(directionBuffer == 0)
                 {
                     blockDirection = 1;
-                    workingCoulmn++;
+                    workingColumn++;
                 }
                 else if(directionBuffer == 1)
                 {
                     blockDirection = 0;
-                    workingCoulmn--;
+                    workingColumn--;
                 }
                 successionCount = 0;
             }
@@ -208,11 +208,11 @@ public class PlayBlock : MonoBehaviour
                 blockDirection = directionBuffer;
                 if(blockDirection == 0)
                 {
-                    workingCoulmn--;
+                    workingColumn--;
                 }
                 else if(blockDirection == 1)
                 {
-                    workingCoulmn++;
+                    workingColumn++;
                 }
             }
         }
@@ -392,7 +392,7 @@ public class PlayBlock : MonoBehaviour
     {
         if (direction == 0)
         {
-            workingCoulmn--;
+            workingColumn--;
             for (int i = 0; i < 30; i++)
             {
                 bool buffer = blockExist[i, 0];
@@ -412,7 +412,7 @@ public class PlayBlock : MonoBehaviour
         }
         else if (direction == 1)
         {
-            workingCoulmn++;
+            workingColumn++;
             for (int i = 0; i < 30; i++)
             {
                 bool buffer = blockExist[i, 16];

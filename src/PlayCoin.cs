@@ -110,7 +110,7 @@ public class PlayCoin : MonoBehaviour
 			table.shownCoinObj.Add(coin);
 			table.hidedCoinObj.RemoveAt(0);
 			coinExistList.Add(true);
-			coinExist[29, block.WorkingCoulmn] = true;
+			coinExist[29, block.WorkingColumn] = true;
 		}
 		else
 		{

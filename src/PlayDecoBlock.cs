@@ -14,7 +14,7 @@ public class PlayDecoBlock : MonoBehaviour
     public List<int> decoBlockTypeBuffer = new List<int>();
 
     private int workingRow;
-    private int workingCoulmn = 8;
+    private int workingColumn = 8;
 
     public PlayController play;
 
@@ -60,7 +60,7 @@ public class PlayDecoBlock : MonoBehaviour
         decoBlockTypeBuffer.Clear();
 
         workingRow = 0;
-        workingCoulmn = 8;
+        workingColumn = 8;
         moveBuffer = 0;
         moveCount = 0;
         genCount = 0;
@@ -223,11 +223,11 @@ public class PlayDecoBlock : MonoBehaviour
         // 비어있지 않은 블록에서 인덱스 추출하기
         for (int i = 0; i < 17; i++)
         {
-            // If the row has no block, workingCoulmn keeps its value from the previous call, or 8
+            // If the row has no block, workingColumn keeps its value from the previous call, or 8
             // after Initialize.
             if (play.block.BlockExist[workingRow, i])
             {
-                workingCoulmn = i;      // 비어있지않은 블록의 인덱스 번호 추출
+                workingColumn = i;      // 비어있지않은 블록의 인덱스 번호 추출
                 break;                  // 첫 번째 열만 검사 (검사 후 탈출)
             }
         }
@@ -239,21 +239,21 @@ public class PlayDecoBlock : MonoBehaviour
         int left;
         int subLeft;
         int superSubLeft;
-        // Columns wrap around 17. For example, with workingCoulmn = 16: right = 0, subRight = 1,
-        // superSubRight = 2. With workingCoulmn = 0: left = 16, subLeft = 15.
-        right = (workingCoulmn + 1) > 16 ? 0 + ((workingCoulmn + 1) - 17) : workingCoulmn + 1;
-        subRight = (workingCoulmn + 2) > 16 ? 0 + ((workingCoulmn + 2) - 17) : workingCoulmn + 2;
-        superSubRight = (workingCoulmn + 3) > 16 ? 0 + ((workingCoulmn + 3) - 17) : workingCoulmn + 3;
-        left = (workingCoulmn - 1) < 0 ? 17 + (workingCoulmn - 1) : workingCoulmn - 1;
-        subLeft = (workingCoulmn - 2) < 0 ? 17 + (workingCoulmn - 2) : workingCoulmn - 2;
-        superSubLeft = (workingCoulmn - 3) < 0 ? 17 + (workingCoulmn - 3) : workingCoulmn - 3;
+        // Columns wrap around 17. For example, with workingColumn = 16: right = 0, subRight = 1,
+        // superSubRight = 2. With workingColumn = 0: left = 16, subLeft = 15.
+        right = (workingColumn + 1) > 16 ? 0 + ((workingColumn + 1) - 17) : workingColumn + 1;
+        subRight = (workingColumn + 2) > 16 ? 0 + ((workingColumn + 2) - 17) : workingColumn + 2;
+        superSubRight = (workingColumn + 3) > 16 ? 0 + ((workingColumn + 3) - 17) : workingColumn + 3;
+        left = (workingColumn - 1) < 0 ? 17 + (workingColumn - 1) : workingColumn - 1;
+        subLeft = (workingColumn - 2) < 0 ? 17 + (workingColumn - 2) : workingColumn - 2;
+        superSubLeft = (workingColumn - 3) < 0 ? 17 + (workingColumn - 3) : workingColumn - 3;
 
         // Reads BlockExist at row + 2 and row - 2, so the shown rows' neighbours must lie inside
         // the array bounds. That means row 27 needs rows 28 and 29 to exist.
         if(workingRow >= 2)
         {
             // 개천
-            if (play.block.BlockExist[workingRow + 2, workingCoulmn] && play.block.BlockExist[workingRow + 1, right] &&
+            if (play.block.BlockExist[workingRow + 2, workingColumn] && play.block.BlockExist[workingRow + 1, right] &&
                 play.block.BlockExist[workingRow - 1, left] && play.block.BlockExist[workingRow - 2, subLeft])
             {
                 if (play.subBlock.SubBlockExist[workingRow, subRight] && play.subBlock.SubBlockExist[workingRow - 1, superSubLeft])
@@ -277,7 +277,7 @@ public class PlayDecoBlock : MonoBehaviour
             }
             // 위 아래 여백 중앙
             else if (play.block.BlockExist[workingRow + 2, subRight] && play.block.BlockExist[workingRow + 1, right] &&
-                play.block.BlockExist[workingRow - 1, left] && play.block.BlockExist[workingRow - 2, workingCoulmn])
+                play.block.BlockExist[workingRow - 1, left] && play.block.BlockExist[workingRow - 2, workingColumn])
             {
                 if (play.subBlock.SubBlockExist[workingRow + 1, superSubRight] && play.subBlock.SubBlockExist[workingRow, subLeft])
                 {
@@ -299,7 +299,7 @@ public class PlayDecoBlock : MonoBehaviour
                 }
             }
             // 위 여백 중앙
-            else if (play.block.BlockExist[workingRow + 2, workingCoulmn] && play.block.BlockExist[workingRow + 1, left] &&
+            else if (play.block.BlockExist[workingRow + 2, workingColumn] && play.block.BlockExist[workingRow + 1, left] &&
                 play.block.BlockExist[workingRow - 1, right] && play.block.BlockExist[workingRow - 2, subRight])
             {
                 if (play.subBlock.SubBlockExist[workingRow, subLeft] && play.subBlock.SubBlockExist[workingRow - 1, superSubRight])
@@ -323,7 +323,7 @@ public class PlayDecoBlock : MonoBehaviour
             }
             // 아래 여백 중앙
             else if (play.block.BlockExist[workingRow + 2, subLeft] && play.block.BlockExist[workingRow + 1, left] &&
-                play.block.BlockExist[workingRow - 1, right] && play.block.BlockExist[workingRow - 2, workingCoulmn])
+                play.block.BlockExist[workingRow - 1, right] && play.block.BlockExist[workingRow - 2, workingColumn])
             {
                 if (play.subBlock.SubBlockExist[workingRow + 1, superSubLeft] && play.subBlock.SubBlockExist[workingRow, subRight])
                 {

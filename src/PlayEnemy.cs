@@ -180,7 +180,7 @@ public class PlayEnemy : MonoBehaviour
             enemyMaxHP.Add(enemyHP[enemyHP.Count - 1]);
             // The spawn is marked only in the working column of the top row; the vertical shift
             // carries it down later.
-            enemyExist[29, block.WorkingCoulmn] = true;
+            enemyExist[29, block.WorkingColumn] = true;
         }
         else
         {

@@ -115,7 +115,7 @@ public class PlayGem : MonoBehaviour
             gemExistList.Add(true);
             // The grid only marks the working column in the top row; the gem object itself sits on
             // the newest block.
-            gemExist[29, block.WorkingCoulmn] = true;
+            gemExist[29, block.WorkingColumn] = true;
         }
         else
         {

@@ -12,7 +12,7 @@ public class PlaySubBlock : MonoBehaviour
 {
     public ResourceTable table;
     public PlayBlock block;
-    private int workingCoulmn = 0;
+    private int workingColumn = 0;
     /// <summary>
     /// Column offsets for a path going out and back: three or four steps one way, then the same
     /// steps back. LT goes toward higher columns, RT toward lower ones.
@@ -22,7 +22,7 @@ public class PlaySubBlock : MonoBehaviour
     int[] caseRT0 = new int[]{0, -1, -2, -3, -2, -1, 0};
     int[] caseRT1 = new int[]{0, -1, -2, -3, -4, -3, -2, -1, 0};
     /// <summary>
-    /// Columns the sub block fills, relative to workingCoulmn, written from row 28 upward. The
+    /// Columns the sub block fills, relative to workingColumn, written from row 28 upward. The
     /// 5-entry arrays match caseRowSize 23 (rows 28 to 24). The 7-entry arrays match caseRowSize 21
     /// (rows 28 to 22).
     /// </summary>
@@ -49,7 +49,7 @@ public class PlaySubBlock : MonoBehaviour
     private int type;
     private int caseNum;
     private int caseRowSize;
-    private int caseCoulmn;
+    private int caseColumn;
     private float x, y, z;
     private bool itemExist;
     private bool clearExist;
@@ -60,7 +60,7 @@ public class PlaySubBlock : MonoBehaviour
         Reset();
         subBlockTypeBuffer.Clear();
         //reset
-        workingCoulmn = 0;
+        workingColumn = 0;
 
         moveBuffer = 0;
         moveCount = 0;
@@ -164,8 +164,8 @@ public class PlaySubBlock : MonoBehaviour
         // to 4.
         for(int writeY=28; writeY>caseRowSize; writeY--)
         {
-            caseCoulmn = workingCoulmn + caseRef[28 - writeY];
-            subBlockExist[writeY,caseCoulmn] = true;
+            caseColumn = workingColumn + caseRef[28 - writeY];
+            subBlockExist[writeY,caseColumn] = true;
         }
     }
 
@@ -235,7 +235,7 @@ public class PlaySubBlock : MonoBehaviour
 
     /// <summary>
     /// Scans columns 4 to 12, top row downward, for a bend shape in the main blocks. The check
-    /// order, LT0, LT1, RT0, RT1, decides which shape wins. workingCoulmn is taken from the last
+    /// order, LT0, LT1, RT0, RT1, decides which shape wins. workingColumn is taken from the last
     /// matched cell.
     /// </summary>
     private int CheckCase()
@@ -245,13 +245,13 @@ public class PlaySubBlock : MonoBehaviour
         {
             for(int scanY=29; scanY>22; scanY--)
             {
-                caseCoulmn = scanX + caseLT0[29 - scanY];
-                if(block.BlockExist[scanY, caseCoulmn])
+                caseColumn = scanX + caseLT0[29 - scanY];
+                if(block.BlockExist[scanY, caseColumn])
                 {
                     if(scanY == 23)
                     {
                         caseNum = 0;
-                        workingCoulmn = caseCoulmn;
+                        workingColumn = caseColumn;
                         return caseNum;
                     }
                 }
@@ -264,13 +264,13 @@ public class PlaySubBlock : MonoBehaviour
 
             for(int scanY=29; scanY>20; scanY--)
             {
-                caseCoulmn = scanX + caseLT1[29 - scanY];
-                if(block.BlockExist[scanY, caseCoulmn])
+                caseColumn = scanX + caseLT1[29 - scanY];
+                if(block.BlockExist[scanY, caseColumn])
                 {
                     if(scanY == 21)
                     {
                         caseNum = 1;
-                        workingCoulmn = caseCoulmn;
+                        workingColumn = caseColumn;
                         return caseNum;
                     }
                 }
@@ -283,13 +283,13 @@ public class PlaySubBlock : MonoBehaviour
 
             for(int scanY=29; scanY>22; scanY--)
             {
-                caseCoulmn = scanX + caseRT0[29 - scanY];
-                if(block.BlockExist[scanY, caseCoulmn])
+                caseColumn = scanX + caseRT0[29 - scanY];
+                if(block.BlockExist[scanY, caseColumn])
                 {
                     if(scanY == 23)
                     {
                         caseNum = 2;
-                        workingCoulmn = caseCoulmn;
+                        workingColumn = caseColumn;
                         return caseNum;
                     }
                 }
@@ -302,13 +302,13 @@ public class PlaySubBlock : MonoBehaviour
 
             for(int scanY=29; scanY>20; scanY--)
             {
-                caseCoulmn = scanX + caseRT1[29 - scanY];
-                if(block.BlockExist[scanY, caseCoulmn])
+                caseColumn = scanX + caseRT1[29 - scanY];
+                if(block.BlockExist[scanY, caseColumn])
                 {
                     if(scanY == 21)
                     {
                         caseNum = 3;
-                        workingCoulmn = caseCoulmn;
+                        workingColumn = caseColumn;
                         return caseNum;
                     }
                 }

@@ -107,7 +107,7 @@ public class PlayTimeItem : MonoBehaviour
 
             timeItemTypeBuffer.Add(type);
             timeItemExistList.Add(true);
-            timeItemExist[29, block.WorkingCoulmn] = true;
+            timeItemExist[29, block.WorkingColumn] = true;
         }
         else
         {

@@ -32,7 +32,7 @@ public class PlayDecoBlock : MonoBehaviour
     private int moveCount;
 
     private int genCount;
-    private int temp;
+    private int rowOffset;
 
     private Sequence move;
 
@@ -90,7 +90,7 @@ public class PlayDecoBlock : MonoBehaviour
 
     /// <summary>
     /// Builds one piece for a row. Types 2, 6, 7, 11, 16 and 18 are not placed here; they trigger
-    /// Generate_Exeption, which rebuilds the last eight rows instead.
+    /// Generate_Exception, which rebuilds the last eight rows instead.
     /// </summary>
     private void Generate(int row)
     {
@@ -99,7 +99,7 @@ public class PlayDecoBlock : MonoBehaviour
         if(decoBlockTypeOption[0] == 2 || decoBlockTypeOption[0] == 6 || decoBlockTypeOption[0] == 7
             || decoBlockTypeOption[0] == 11 || decoBlockTypeOption[0] == 16 || decoBlockTypeOption[0] == 18)
         {
-            Generate_Exeption();
+            Generate_Exception();
         }
         else
         {
@@ -146,7 +146,7 @@ public class PlayDecoBlock : MonoBehaviour
     /// 27) against the current blocks. The net effect is one more shown piece, which matches a
     /// single Generate call. It assumes at least seven pieces are already shown.
     /// </summary>
-    private void Generate_Exeption()
+    private void Generate_Exception()
     {
         for (int i = 0; i < 7; i++)
         {
@@ -167,14 +167,14 @@ public class PlayDecoBlock : MonoBehaviour
 
         for (int i = 0; i < 8; i++)
         {
-            // temp goes from 7 down to 0, so rows 20 through 27 are filled oldest first and list
+            // rowOffset goes from 7 down to 0, so rows 20 through 27 are filled oldest first and list
             // order matches row order.
-            temp = 7 - i;
+            rowOffset = 7 - i;
 
-            decoBlockTypeOption = DecoBlockType(27 - temp);
-            // Positions come from the end of the shown block list, offset by 3 and then temp. For
-            // example, temp = 7 reads element Count - 10.
-            decoBlockPosition = table.shownBlockObj[table.shownBlockObj.Count - 3 - temp].transform.localPosition;
+            decoBlockTypeOption = DecoBlockType(27 - rowOffset);
+            // Positions come from the end of the shown block list, offset by 3 and then rowOffset. For
+            // example, rowOffset = 7 reads element Count - 10.
+            decoBlockPosition = table.shownBlockObj[table.shownBlockObj.Count - 3 - rowOffset].transform.localPosition;
 
             table.shownDecoBlockObj.Add(table.hidedDecoBlockObj[decoBlockTypeOption[0]][0]);                    // 선택된 인덱스의 오브젝트를 표시 리스트에 추가
             table.hidedDecoBlockObj[decoBlockTypeOption[0]].RemoveAt(0);                                        // 선택된 인덱스의 오브젝트는 숨김 리스트에서 삭제

@@ -174,11 +174,11 @@ public class DataController : MonoBehaviour
     /// <summary>
     /// Null or empty text returns default instead of being parsed.
     /// </summary>
-    private static T Deserialize<T>(string xmlText)
+    private static T Deserialize<T>(string json)
     {
-        if (xmlText != null && xmlText != string.Empty)
+        if (json != null && json != string.Empty)
         {
-            return JsonUtility.FromJson<T>(xmlText);
+            return JsonUtility.FromJson<T>(json);
         }
 
         return default(T);

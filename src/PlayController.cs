@@ -542,7 +542,7 @@ public class PlayController : MonoBehaviour
 
         string[] highScoreAchi = new string[] { "ACHIEVEMENT_ID_HIGH_SCORE_01", "ACHIEVEMENT_ID_HIGH_SCORE_02", "ACHIEVEMENT_ID_HIGH_SCORE_03", "ACHIEVEMENT_ID_HIGH_SCORE_04", "ACHIEVEMENT_ID_HIGH_SCORE_05", "ACHIEVEMENT_ID_HIGH_SCORE_06", "ACHIEVEMENT_ID_HIGH_SCORE_07", "ACHIEVEMENT_ID_HIGH_SCORE_08", "ACHIEVEMENT_ID_HIGH_SCORE_09", "ACHIEVEMENT_ID_HIGH_SCORE_10" };
         string[] totalScoreAchi = new string[] { "ACHIEVEMENT_ID_TOTAL_SCORE_01", "ACHIEVEMENT_ID_TOTAL_SCORE_02", "ACHIEVEMENT_ID_TOTAL_SCORE_03", "ACHIEVEMENT_ID_TOTAL_SCORE_04" };
-        int[] killEnemyAchi = new int[] { data.table.gameData.killEnemy[0], data.table.gameData.killEnemy[1], data.table.gameData.killEnemy[2], data.table.gameData.killEnemy[3], data.table.gameData.killEnemy[4] };
+        int[] killEnemyCount = new int[] { data.table.gameData.killEnemy[0], data.table.gameData.killEnemy[1], data.table.gameData.killEnemy[2], data.table.gameData.killEnemy[3], data.table.gameData.killEnemy[4] };
 
         // 업적달성
         // 최고점수 관련 업적
@@ -613,23 +613,23 @@ public class PlayController : MonoBehaviour
         // ================================================
 
         // 몬스터 타격 관련 업적
-        if(killEnemyAchi[0] >= 5000)
+        if(killEnemyCount[0] >= 5000)
         {
             gpgs.ReportAchievement("ACHIEVEMENT_ID_KILL_ENEMY_01");
         }
-        if (killEnemyAchi[1] >= 4000)
+        if (killEnemyCount[1] >= 4000)
         {
             gpgs.ReportAchievement("ACHIEVEMENT_ID_KILL_ENEMY_02");
         }
-        if (killEnemyAchi[2] >= 3000)
+        if (killEnemyCount[2] >= 3000)
         {
             gpgs.ReportAchievement("ACHIEVEMENT_ID_KILL_ENEMY_03");
         }
-        if (killEnemyAchi[3] >= 2000)
+        if (killEnemyCount[3] >= 2000)
         {
             gpgs.ReportAchievement("ACHIEVEMENT_ID_KILL_ENEMY_04");
         }
-        if (killEnemyAchi[4] >= 1000)
+        if (killEnemyCount[4] >= 1000)
         {
             gpgs.ReportAchievement("ACHIEVEMENT_ID_KILL_ENEMY_05");
         }

@@ -645,15 +645,15 @@ public class SceneGui : MonoBehaviour
     }
 
     /// <summary>
-    /// The logo pulse loop. On the first entry (isReflexive false) it waits 0.6 s and then plays a
+    /// The logo pulse loop. On the first entry (isRepeat false) it waits 0.6 s and then plays a
     /// larger pop to 1.22x. It waits 1.3 s for that pop to settle, then plays the idle pulse. The
-    /// callback at 2 s in the idle sequence restarts this method with isReflexive true, so the
+    /// callback at 2 s in the idle sequence restarts this method with isRepeat true, so the
     /// pulse repeats every 2 s until "titleAnim" is killed.
     /// </summary>
-    IEnumerator TitleLogoAnim(bool isReflexive)
+    IEnumerator TitleLogoAnim(bool isRepeat)
     {
         RectTransform titleRect = table.titleLogoGui.GetComponent<RectTransform>();
-        if (isReflexive == false)
+        if (isRepeat == false)
         {
             yield return delay2;
 
@@ -898,49 +898,49 @@ public class SceneGui : MonoBehaviour
 
     private void CharacterInfo(int index)
     {
-        string getName;
+        string characterName;
 
         switch (index)
         {
             case 0:
-                getName = "见习 凯伦";
+                characterName = "见习 凯伦";
                 table.selectedCharacterSkill_0.GetComponent<Text>().text = string.Empty;
                 table.selectedCharacterSkill_1.GetComponent<Text>().text = string.Empty;
                 break;
 
             case 1:
-                getName = "见习 丹尼尔";
+                characterName = "见习 丹尼尔";
                 table.selectedCharacterSkill_0.GetComponent<Text>().text = "<color=#A1EFDD>金币频率 +10%</color>";
                 table.selectedCharacterSkill_1.GetComponent<Text>().text = "<color=#FB7E7C>史莱姆频率 +10%</color>";
                 break;
 
             case 2:
-                getName = "见习 乔尔";
+                characterName = "见习 乔尔";
                 table.selectedCharacterSkill_0.GetComponent<Text>().text = "<color=#FB7E7C>金币频率 -10%</color>";
                 table.selectedCharacterSkill_1.GetComponent<Text>().text = "<color=#A1EFDD>史莱姆频率 -10%</color>";
                 break;
 
             case 3:
-                getName = "虚拟网红诞生 阿林";
+                characterName = "虚拟网红诞生 阿林";
                 table.selectedCharacterSkill_0.GetComponent<Text>().text = "<color=#A1EFDD>发烧模式 +10%</color>";
                 table.selectedCharacterSkill_1.GetComponent<Text>().text = "<color=#FFBDC2>천사 슬라임 고정</color>";
                 break;
 
             case 4:
-                getName = "虚拟网红诞生 阿林";
+                characterName = "虚拟网红诞生 阿林";
                 table.selectedCharacterSkill_0.GetComponent<Text>().text = "<color=#A1EFDD>发烧模式 +25%</color>";
                 table.selectedCharacterSkill_1.GetComponent<Text>().text = "<color=#FFBDC2>天使史莱姆固定</color>";
                 break;
 
             case 5:
-                getName = "카렌";
+                characterName = "카렌";
                 break;
 
             default:
-                getName = "캐릭터 이름";
+                characterName = "캐릭터 이름";
                 break;
         }
-        table.selectedCharacterName.GetComponent<Text>().text = getName;
+        table.selectedCharacterName.GetComponent<Text>().text = characterName;
         // Stored levels count from 0 and are shown counting from 1, so a stored 0 appears as level
         // 1.
         table.selectedCharacterLevel.GetComponent<Text>().text = "等级 : " + (SelectedCharacterLevel(index) + 1).ToString();

@@ -63,11 +63,11 @@ public class PlayHardMode : MonoBehaviour
     {
         if (turnOnHardMode)
         {
-            gm.resource.table.blockLineFxMaterial.DOColor(new Color32((byte)50, (byte)50, (byte)50, (byte)255), 0.5f);
+            gm.resource.table.blockLineFxMaterial.DOColor(new Color32(50, 50, 50, 255), 0.5f);
         }
         else
         {
-            gm.resource.table.blockLineFxMaterial.DOColor(new Color32((byte)255, (byte)255, (byte)255, (byte)255), 0.5f);
+            gm.resource.table.blockLineFxMaterial.DOColor(new Color32(255, 255, 255, 255), 0.5f);
         }
     }
 

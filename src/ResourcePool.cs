@@ -70,7 +70,7 @@ public class ResourcePool : MonoBehaviour {
 
 		for (int i = 0; i < table.characterObj.Length; i++) {
 			
-			obj = Instantiate (table.characterObj[i]) as GameObject;
+			obj = Instantiate (table.characterObj[i]);
 			obj.gameObject.SetActive (false);
 			obj.transform.SetParent (table.characterPoolPrt.transform);
 			// Every copy gets the same name, whatever its prefab.
@@ -101,7 +101,7 @@ public class ResourcePool : MonoBehaviour {
 		// named Enemy_00_00 to Enemy_03_09.
 		for (int i = 0; i < table.hidedEnemy.Length; i++) {
 			for (int j = 0; j < 10; j++) {
-				obj = Instantiate (table.enemyObj [i]) as GameObject;
+				obj = Instantiate (table.enemyObj [i]);
 				obj.SetActive (false);
 				// The "00" format pads indices to two digits, so index 3 becomes "03". From 100 up
 				// the number is three digits.
@@ -129,7 +129,7 @@ public class ResourcePool : MonoBehaviour {
 			// 11 copies of each block prefab.
 			for (int j = 0; j < 11; j++) {
 
-				obj = Instantiate (table.blockObj [i]) as GameObject;
+				obj = Instantiate (table.blockObj [i]);
 				obj.SetActive (false);
 				obj.transform.name = "Block_" + i.ToString ("00") + "_" + j.ToString ("00");
 				obj.transform.SetParent (table.blockPoolPrt.transform);
@@ -156,7 +156,7 @@ public class ResourcePool : MonoBehaviour {
 			// 20 copies of each decoration prefab.
 			for (int j = 0; j < 20; j++) {
 
-				obj = Instantiate (table.decoBlockObj [i]) as GameObject;
+				obj = Instantiate (table.decoBlockObj [i]);
 				obj.SetActive (false);
 				// Copies take their prefab's name plus the copy index, so two prefabs with the
 				// same name give matching copy names.
@@ -185,7 +185,7 @@ public class ResourcePool : MonoBehaviour {
 			// 2 copies of each sub-block prefab.
 			for (int j = 0; j < 2; j++) {
 
-				obj = Instantiate (table.subBlockObj [i]) as GameObject;
+				obj = Instantiate (table.subBlockObj [i]);
 				obj.SetActive (false);
 				obj.transform.name = "SubBlock_" + i.ToString ("00") + "_" + j.ToString ("00");
 				obj.transform.SetParent (table.subBlockPoolPrt.transform);
@@ -207,7 +207,7 @@ public class ResourcePool : MonoBehaviour {
 		for (int i = 0; i < 20; i++) {
 			for (int j = 0; j < table.coinObj.Length; j++) {
 					
-				obj = Instantiate (table.coinObj [j]) as GameObject;
+				obj = Instantiate (table.coinObj [j]);
 				obj.SetActive (false);
 				obj.transform.name = "Coin_" + i.ToString ("00") + "_" + j.ToString ("00");
 				obj.transform.SetParent (table.coinPoolPrt.transform);
@@ -228,7 +228,7 @@ public class ResourcePool : MonoBehaviour {
 		for (int i = 0; i < 2; i++) {
 			for (int j = 0; j < table.gemObj.Length; j++) {
 
-				obj = Instantiate (table.gemObj [j]) as GameObject;
+				obj = Instantiate (table.gemObj [j]);
 				obj.SetActive (false);
 				obj.transform.name = "Gem_" + i.ToString ("00") + "_" + j.ToString ("00");
 				obj.transform.SetParent (table.gemPoolPrt.transform);
@@ -255,7 +255,7 @@ public class ResourcePool : MonoBehaviour {
 			// One copy of each time-item prefab.
 			for (int j = 0; j < 1; j++) {
 
-				obj = Instantiate (table.timeItemObj [i]) as GameObject;
+				obj = Instantiate (table.timeItemObj [i]);
 				obj.SetActive (false);
 				obj.transform.name = "TimeItem_" + i.ToString ("00") + "_" + j.ToString ("00");
 				obj.transform.SetParent (table.timeItemPoolPrt.transform);
@@ -274,7 +274,7 @@ public class ResourcePool : MonoBehaviour {
 
 		for (int i = 0; i < table.startUpFx.Length; i++) {
 
-			fx = Instantiate (table.startUpFx [i]) as GameObject;
+			fx = Instantiate (table.startUpFx [i]);
 			fx.gameObject.SetActive (false);
 			fx.transform.name = "StartUpFx_" + i.ToString ("00");
 			fx.transform.SetParent (table.startUpFxPoolPrt.transform);
@@ -291,7 +291,7 @@ public class ResourcePool : MonoBehaviour {
 
 		for (int i = 0; i < table.attackFx.Length; i++) {
 
-			fx = Instantiate (table.attackFx [i]) as GameObject;
+			fx = Instantiate (table.attackFx [i]);
 			fx.gameObject.SetActive (false);
 			fx.transform.name = "AttackFx_" + i.ToString ("00");
 			// Needs at least one character prefab, or hidedCharacter[0] throws. The effect moves
@@ -309,7 +309,7 @@ public class ResourcePool : MonoBehaviour {
 
 		for (int i = 0; i < table.speedFx.Length; i++) {
 
-			fx = Instantiate (table.speedFx [i]) as GameObject;
+			fx = Instantiate (table.speedFx [i]);
 			fx.gameObject.SetActive (false);
 			// All speed effect copies share this name, and their array index is the only way to
 			// tell them apart.
@@ -327,7 +327,7 @@ public class ResourcePool : MonoBehaviour {
 
 		for (int i = 0; i < table.feverEnterFx.Length; i++) {
 
-			fx = Instantiate (table.feverEnterFx [i]) as GameObject;
+			fx = Instantiate (table.feverEnterFx [i]);
 			fx.gameObject.SetActive (false);
 			fx.transform.name = "FeverEnterFx";
 			// No local position is set, and SetParent keeps world placement by default, so this
@@ -346,7 +346,7 @@ public class ResourcePool : MonoBehaviour {
 		for (int i = 0; i < 8; i++) {
 			for (int j = 0; j < table.stepDustFx.Length; j++) {
 
-				fx = Instantiate (table.stepDustFx [j]) as GameObject;
+				fx = Instantiate (table.stepDustFx [j]);
 				fx.SetActive (false);
 				fx.transform.name = "StepDustFx_" + i.ToString ("00") + "_" + j.ToString ("00");
 				fx.transform.SetParent (table.stepDustFxPoolPrt.transform);
@@ -373,7 +373,7 @@ public class ResourcePool : MonoBehaviour {
 			// 11 death effects for each effect prefab.
 			for (int j = 0; j < 11; j++) {
 
-				fx = Instantiate (table.enemyDieFx [i]) as GameObject;
+				fx = Instantiate (table.enemyDieFx [i]);
 				// Here the copy is parented and placed before it is hidden. It still ends
 				// inactive, like the other pooled copies.
 				fx.transform.SetParent (table.enemyDieFxPoolPrt.transform);
@@ -395,7 +395,7 @@ public class ResourcePool : MonoBehaviour {
 		for (int i = 0; i < 21; i++) {
 			for (int j = 0; j < table.earnCoinFx.Length; j++) {
 
-				fx = Instantiate (table.earnCoinFx [j]) as GameObject;
+				fx = Instantiate (table.earnCoinFx [j]);
 				fx.SetActive (false);
 				fx.transform.name = "EarnCoinEffect_" + i.ToString ("00") + "_" + j.ToString ("00");
 				fx.transform.SetParent (table.earnCoinFxPoolPrt.transform);
@@ -416,7 +416,7 @@ public class ResourcePool : MonoBehaviour {
 		for (int i = 0; i < 2; i++) {
 			for (int j = 0; j < table.earnGemFx.Length; j++) {
 
-				fx = Instantiate (table.earnGemFx [j]) as GameObject;
+				fx = Instantiate (table.earnGemFx [j]);
 				fx.SetActive (false);
 				fx.transform.name = "EarnGemEffect_" + i.ToString ("00") + "_" + j.ToString ("00");
 				fx.transform.SetParent (table.earnGemFxPoolPrt.transform);
@@ -437,7 +437,7 @@ public class ResourcePool : MonoBehaviour {
 		for (int i = 0; i < 3; i++) {
 			for (int j = 0; j < table.earnTimeFx.Length; j++) {
 
-				fx = Instantiate (table.earnTimeFx [j]) as GameObject;
+				fx = Instantiate (table.earnTimeFx [j]);
 				fx.SetActive (false);
 				fx.transform.name = "EarnTimeEffect_" + i.ToString ("00") + "_" + j.ToString ("00");
 				fx.transform.SetParent (table.earnTimeFxPoolPrt.transform);
@@ -455,7 +455,7 @@ public class ResourcePool : MonoBehaviour {
 
 		for (int i = 0; i < table.blockLineFx.Length; i++) {
 
-			fx = Instantiate (table.blockLineFx [i]) as GameObject;
+			fx = Instantiate (table.blockLineFx [i]);
 			// Unlike the other pools, these stay active from the start.
 			fx.gameObject.SetActive (true);
 			fx.transform.name = "BlockLineFx";
@@ -476,7 +476,7 @@ public class ResourcePool : MonoBehaviour {
 		for (int i = 0; i < 18; i++) {
 			for (int j = 0; j < table.enemyGui.Length; j++) {
 
-				gui = Instantiate (table.enemyGui [j]) as GameObject;
+				gui = Instantiate (table.enemyGui [j]);
 				gui.SetActive (false);
 				gui.transform.name = "EnemyHPGUI_" + i.ToString ("00") + "_" + j.ToString ("00");
 				gui.transform.SetParent (table.enemyGuiPoolPrt.transform);

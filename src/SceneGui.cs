@@ -1953,7 +1953,7 @@ public class SceneGui : MonoBehaviour
         float yPosFrame2 = 0f;
         // A height/width ratio above 1.8 counts as a tall screen, and the portrait and frame sit
         // lower. For example, 2340/1080 ≈ 2.17 is tall, and 1920/1080 ≈ 1.78 is not.
-        if ((float)Screen.height / (float)Screen.width > 1.8f)
+        if ((float)Screen.height / Screen.width > 1.8f)
         {
             yPos1 = -570f;
             yPos2 = -600f;
@@ -2004,7 +2004,7 @@ public class SceneGui : MonoBehaviour
         table.dialogueSession.GetComponent<CanvasGroup>().alpha = 1f;
 
         float yPos1 = 0f;
-        if ((float)Screen.height / (float)Screen.width > 1.8f)
+        if ((float)Screen.height / Screen.width > 1.8f)
         {
             yPos1 = -580f;
         }

@@ -416,8 +416,7 @@ public class GameMaster : MonoBehaviour
         yield return new WaitForSeconds(1.6f);
         if(!play.hardMode.isHardMode)
         {
-            bool flag = play.logic.DiscernOpenDialogue();
-            if (flag)
+            if (play.logic.DiscernOpenDialogue())
             {
                 StartCoroutine(play.dialogue.OpenDialogue(false));
             }

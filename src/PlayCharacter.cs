@@ -264,8 +264,7 @@ public class PlayCharacter : MonoBehaviour
 
 	public void Animation(int type)
 	{
-		GameObject showCharacter = table.shownCharacter[0];
-		Animator animator = showCharacter.GetComponent<Animator>();
+		Animator animator = table.shownCharacter[0].GetComponent<Animator>();
 
 		switch (type)
 		{

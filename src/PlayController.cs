@@ -224,9 +224,8 @@ public class PlayController : MonoBehaviour
     void AutoInput() 
     {
         int dir = logic.DiscernInput(0, false);
-        bool correction = logic.DiscernCorrection(dir);
 
-        if(correction)
+        if(logic.DiscernCorrection(dir))
         {
             gm.UserInput(1);
         }

@@ -177,9 +177,7 @@ public class PlayDialogue : MonoBehaviour
     /// </summary>
     private int GetStringLength(string str)
     {
-        var half = str;
-        var b = System.Text.Encoding.Default.GetBytes(half);
-        return b.Length;
+        return System.Text.Encoding.Default.GetBytes(str).Length;
     }
 
     private void ShowName(string[] str)

@@ -161,8 +161,7 @@ public class PlayEnemyGui : MonoBehaviour
         // is shown while more than one hit is needed, green when one hit is enough.
         if (enemyHP > playerDamage)
         {
-            var remainder = enemyHP % playerDamage;
-            if (remainder == 0)
+            if (enemyHP % playerDamage == 0)
             {
                 count = enemyHP / playerDamage;
             }
@@ -190,8 +189,7 @@ public class PlayEnemyGui : MonoBehaviour
         else
         {
             // Each hit takes damage/maxHP off the bar; 20 damage on 100 max removes 0.2.
-            float damageRatio = (float)playerDamage / (float)enemyMaxHP;
-            progressFill.fillAmount -= damageRatio;
+            progressFill.fillAmount -= (float)playerDamage / enemyMaxHP;
         }
     }
 

@@ -179,8 +179,7 @@ public class PlayGem : MonoBehaviour
 
     private Vector3 GemPosition()
     {
-        int topIndex = table.shownBlockObj.Count - 1;
-        return table.shownBlockObj[topIndex].transform.localPosition;
+        return table.shownBlockObj[table.shownBlockObj.Count - 1].transform.localPosition;
     }
 
     public void Move(int direction)

@@ -138,18 +138,7 @@ public class PlayHardMode : MonoBehaviour
 
     private void TurnTorchFx(bool turnOn)
     {
-        bool turnHardFx = false;
-
         // 하드 모드 진입시 turnOn은 true, 기본 모드 진입시 turnOn은 false다.
-        if (turnOn)
-        {
-            turnHardFx = true;
-        }
-        else
-        {
-            turnHardFx = false;
-        }
-
         // 페이드 아웃될 오브젝트들의 효과 켜고 끄기
         for (int i = 12; i < 15; i++)
         {
@@ -157,7 +146,7 @@ public class PlayHardMode : MonoBehaviour
             {
                 for (int k = 0; k < gm.resource.table.hidedDecoBlockObj[i][j].GetComponent<ChildEffects>().torchFxs.Count; k++)
                 {
-                    gm.resource.table.hidedDecoBlockObj[i][j].GetComponent<ChildEffects>().torchFxs[k].SetActive(turnHardFx);
+                    gm.resource.table.hidedDecoBlockObj[i][j].GetComponent<ChildEffects>().torchFxs[k].SetActive(turnOn);
                 }
             }
         }
@@ -169,7 +158,7 @@ public class PlayHardMode : MonoBehaviour
             {
                 for (int j = 0; j < gm.resource.table.shownDecoBlockObj[i].GetComponent<ChildEffects>().torchFxs.Count; j++)
                 {
-                    gm.resource.table.shownDecoBlockObj[i].GetComponent<ChildEffects>().torchFxs[j].SetActive(turnHardFx);
+                    gm.resource.table.shownDecoBlockObj[i].GetComponent<ChildEffects>().torchFxs[j].SetActive(turnOn);
                 }
             }
 

@@ -9,8 +9,6 @@ public class ResourceLoad : MonoBehaviour
 
     public void CharacterLoading()
     {        
-        int sceneBuffer = data.table.gameData.currentCharacter;
-
-        table.characterObj[0] = Resources.Load("Prefabs/Prefabs_Character/Player_T" + sceneBuffer.ToString("00"), typeof(GameObject)) as GameObject;
+        table.characterObj[0] = Resources.Load("Prefabs/Prefabs_Character/Player_T" + data.table.gameData.currentCharacter.ToString("00"), typeof(GameObject)) as GameObject;
     }
 }

@@ -161,7 +161,7 @@ public class PlayController : MonoBehaviour
         
         StartCoroutine(sound.SetFeverBGM(true));
         sound.SingleSound(sound.audioTable.feverUpSound);
-        yield return new WaitForSeconds(0.1f);
+        yield return delay1;
         cam.TweenFogInFever();
         StartCoroutine(fever.FeverDisplay());
         fx.GenFeverFx();

@@ -427,11 +427,11 @@ public class PlayEffect : MonoBehaviour
         }
         else if (character.State == PlayCharacter.CharacterState.LookingLeft)
         {
-            startFx.transform.localPosition = new Vector3(0, 0, 1f);
+            startFx.transform.localPosition = position4;
         }
         else if (character.State == PlayCharacter.CharacterState.LookingRight)
         {
-            startFx.transform.localPosition = new Vector3(1f, 0, 0);
+            startFx.transform.localPosition = position3;
         }
 
         startFx.transform.localRotation = Quaternion.Euler(rotation1);

@@ -48,12 +48,12 @@ public class PlayCharacter : MonoBehaviour
 	#endregion
 
 	#region Unity Member Function
-	public void Initialize() //seq1
+	public void Initialize()
 	{
 		// Reset must run first so any figure already shown goes back to the pool before Generate
 		// takes hidedCharacter[0].
-		Reset(); //Gen seq2
-		Generate(); //Gen seq1
+		Reset();
+		Generate();
 
 		characterState = CharacterState.LookingLeft;
 		characterStateBuffer = CharacterState.LookingLeft;
@@ -139,7 +139,6 @@ public class PlayCharacter : MonoBehaviour
 	}
 	#endregion
 
-	#region : Seq1 :
 	private void Generate()
 	{
 		// Throws if the hidden pool is empty; the figure at index 0 is taken whatever it is.
@@ -158,9 +157,7 @@ public class PlayCharacter : MonoBehaviour
 		// Everything below reads shownCharacter[0], so only one figure is expected on show.
 		characterPos = table.shownCharacter[0].transform;
 	}
-	#endregion
 
-	#region : Seq2 :
 	public void SetDamage()
 	{
 		switch (data.table.gameData.currentCharacter)
@@ -303,9 +300,7 @@ public class PlayCharacter : MonoBehaviour
 	private void Remove()
 	{
 	}
-	#endregion
 
-	#region : Seq3 :
 	private void Reset()
 	{
 		if (table.shownCharacter.Count > 0)
@@ -323,5 +318,4 @@ public class PlayCharacter : MonoBehaviour
 			table.shownCharacter.Clear();
 		}
 	}
-	#endregion
 }

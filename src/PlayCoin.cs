@@ -45,9 +45,9 @@ public class PlayCoin : MonoBehaviour
 	#endregion
 
 	#region Unity Member Function
-	public void Initialize() //seq1
+	public void Initialize()
 	{
-		Reset(); //Gen seq2,
+		Reset();
 		moveBuffer = 0;
 		moveCount = 0;
 		passedCoinCount = 0;
@@ -64,7 +64,7 @@ public class PlayCoin : MonoBehaviour
 			coinExistList.Add(false);
 	}
 
-	public void PlaySequence(int direction, bool earnCoin, bool attack, bool kill) //SetState
+	public void PlaySequence(int direction, bool earnCoin, bool attack, bool kill)
 	{
 		// An attack without a kill does not advance the path, so coins stay put.
 		if (!attack || kill) //new block under
@@ -75,10 +75,10 @@ public class PlayCoin : MonoBehaviour
 				Remove(false);
 			Remove(true);
 			// Shift first, then spawn, so the new coin lands in the emptied row 29.
-			AdjustArrayVertical(); // gen idle seq2
-			AdjustArrayHorizontal(direction); // gen idle seq2, not passed seq7
-			Generate(); // not passed seq8
-			Move(direction); // not passed seq9
+			AdjustArrayVertical();
+			AdjustArrayHorizontal(direction);
+			Generate();
+			Move(direction);
 		}
 	}
 	#endregion
@@ -95,7 +95,6 @@ public class PlayCoin : MonoBehaviour
 
 	#endregion
 
-	#region : Seq1 :
 	private void Generate()
 	{
 		// No coin spawns while a scroll sequence is still running.
@@ -317,9 +316,7 @@ public class PlayCoin : MonoBehaviour
 			coinExistList[10 + 1] = false;
 		}
 	}
-	#endregion
 
-	#region : Seq2 :
 	public void Reset()
 	{
 		if (table.shownCoinObj.Count > 0)
@@ -335,9 +332,7 @@ public class PlayCoin : MonoBehaviour
 			table.shownCoinObj.Clear();
 		}
 	}
-	#endregion
 
-	#region : Seq7 :
 	private void AdjustArrayVertical()
 	{
 		// down
@@ -404,5 +399,4 @@ public class PlayCoin : MonoBehaviour
 			}
 		}
 	}
-	#endregion
 }

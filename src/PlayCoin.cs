@@ -313,7 +313,7 @@ public class PlayCoin : MonoBehaviour
 				}
 			}
 			// Index 11 is treated as the step the figure stands on.
-			coinExistList[10 + 1] = false;
+			coinExistList[11] = false;
 		}
 	}
 
